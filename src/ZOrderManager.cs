@@ -37,6 +37,12 @@ namespace TabsStudioShaper
         {
             engine.TabsCreated -= OnTabsCreated;
             engine.TabsDestroyed -= OnTabsDestroyed;
+            foreach (var panel in panels)
+            {
+                panel.LayoutUpdated -= OnLayoutUpdated;
+            }
+            panels.Clear();
+            timer.Stop();
         }
 
         private void OnTabsCreated(object sender, TabsEventArgs e)
